@@ -1,0 +1,97 @@
+using System;
+using System.Web.Configuration;
+using System.Configuration;
+using Microsoft.Win32;
+using System.Windows.Forms;
+using System.IO;
+
+namespace MelvoTro
+{
+    public partial class ConfigurationForm : Form
+    {
+       
+
+        #region Member
+
+        private string Path = "";
+        private int siteIndex = 0;
+        #endregion
+
+        #region Form Methodes
+
+        /// <summary>
+        /// Path is the service's virtual path. siteIndex is one-based into
+        /// ServiceInstaller.websites, so 1 selects websites[0].
+        /// </summary>
+        public ConfigurationForm(string Path, int siteIndex)
+        {
+            this.Path = Path;
+            this.siteIndex = siteIndex;
+            InitializeComponent();
+        }
+
+        private void cancelBtn_Click(object sender, EventArgs e)
+        {
+            DialogResult = DialogResult.Cancel;
+            this.Close();
+        }
+
+        private void updateBtn_Click(object sender, EventArgs e)
+        {
+            applySettings();
+            DialogResult = DialogResult.OK;
+            this.Close();
+        }
+
+        #endregion
+
+        private void applySettings()
+        {
+
+            try
+            {
+                //Open the Web.Config
+                Configuration wametrics_webconfig = WebConfigurationManager.OpenWebConfiguration(Path, ServiceInstaller.websites[siteIndex - 1].Name);
+
+                //Create new Appsettings class from the loaded wameterics_webconfig
+                AppSettingsSection Appsettings = wametrics_webconfig.GetSection("appSettings") as AppSettingsSection;
+                // ForceSave makes Save write this section even where Modified mode would otherwise
+                // skip it.
+                Appsettings.SectionInformation.ForceSave = true;
+
+                // Each key must already exist in web.config, since the indexer gives null for a
+                // missing key. bool.ToString writes "True" or "False".
+                Appsettings.Settings["LogInfo"].Value = logInfo.Checked.ToString();
+                Appsettings.Settings["LogErrors"].Value = loggErrors.Checked.ToString();
+                Appsettings.Settings["CodeBaseUrl"].Value = CodeBaseValue.Text;
+                Appsettings.Settings["PSAddress"].Value = psAddressValue.Text;
+			    Appsettings.Settings["CTXXMLPort"].Value = ctxPortValue.Text;
+
+                wametrics_webconfig.Save(ConfigurationSaveMode.Modified);
+            }
+            catch (Exception ee) { }
+        }
+
+        private void ConfigurationForm_Load(object sender, EventArgs e)
+        {
+
+            try
+            {
+                //Open the Web.Config
+                Configuration wametrics_webconfig = WebConfigurationManager.OpenWebConfiguration(Path, ServiceInstaller.websites[siteIndex-1].Name);
+
+                //Create new Appsettings class from the loaded wameterics_webconfig
+                AppSettingsSection Appsettings = wametrics_webconfig.GetSection("appSettings") as AppSettingsSection;
+
+                psAddressValue.Text = Appsettings.Settings["PSAddress"].Value;
+				ctxPortValue.Text = Appsettings.Settings["CTXXMLPort"].Value;
+                CodeBaseValue.Text = Appsettings.Settings["CodeBaseUrl"].Value;
+				// A box is ticked only when the stored text equals "true" ignoring case, so the
+				// "True" written on update reads back; any other value unticks it.
+				loggErrors.Checked = (Appsettings.Settings["LogErrors"].Value.Equals("true", StringComparison.InvariantCultureIgnoreCase) ? 1 : 0) != 0;
+                logInfo.Checked = (Appsettings.Settings["LogInfo"].Value.Equals("true", StringComparison.InvariantCultureIgnoreCase) ? 1 : 0) != 0;
+            }
+            catch (Exception ee) { }
+        }
+    }
+}
