@@ -189,7 +189,7 @@ namespace MelvoTro
                                 if (!Directory.Exists(ServiceInstaller.websites[0].Home + str1))
                                 {
                                     found = true;
-                                    firstSno = int.Parse(str1.Substring(str1.LastIndexOf("/") + 3));
+                                    firstSno = int.Parse(str1.Substring(str1.LastIndexOf("/") + "ApplicatiWS".Length + 1));
                                     break;
                                 }
 
