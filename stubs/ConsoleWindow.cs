@@ -23,6 +23,12 @@ namespace Microsoft.ManagementConsole
         [STAThread]
         static void Main()
         {
+            Application.Run(new ConsoleWindow(LoadSnapIns()));
+        }
+
+        /// <summary>Creates each snap-in that SnapInInstaller recorded.</summary>
+        internal static SnapIn[] LoadSnapIns()
+        {
             List<SnapIn> snapIns = new List<SnapIn>();
             RegistryKey recorded = Registry.LocalMachine.OpenSubKey(SnapInsKey);
             if (recorded != null)
@@ -34,7 +40,7 @@ namespace Microsoft.ManagementConsole
                     snapIns.Add((SnapIn)Activator.CreateInstance(assembly.GetType((string)key.GetValue("Type"))));
                 }
             }
-            Application.Run(new ConsoleWindow(snapIns.ToArray()));
+            return snapIns.ToArray();
         }
 
         public ConsoleWindow(params SnapIn[] snapIns)
