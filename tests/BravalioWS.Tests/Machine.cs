@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Web.Configuration;
 using System.Xml;
 using MelvoTro;
 using Microsoft.ManagementConsole;
@@ -30,6 +31,7 @@ namespace BravalioWS.Tests
 
         protected Machine()
         {
+            ForgetConfigurations();
             if (Directory.Exists(Root))
                 Directory.Delete(Root, true);
             Directory.CreateDirectory(Home1);
@@ -87,6 +89,24 @@ namespace BravalioWS.Tests
             ServiceInstaller.ctxPort = "80";
             ServiceInstaller.logErrors = ServiceInstaller.logInfo = ServiceInstaller.isSecure = false;
             ServiceInstaller.createWebService();
+        }
+
+        /// <summary>
+        /// Mono's System.Web keeps each configuration it opened for the life of the process, so a
+        /// test starts, or reads files changed behind the console, as a newly started console would.
+        /// </summary>
+        public static void ForgetConfigurations()
+        {
+            ((Hashtable)typeof(WebConfigurationManager).GetField("configurations", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+        }
+
+        public static void SetSetting(string name, string key, string value)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.Load(Home1 + "/Bravalio/" + name + "/web.config");
+            ((XmlElement)doc.SelectSingleNode("//appSettings/add[@key='" + key + "']")).SetAttribute("value", value);
+            doc.Save(Home1 + "/Bravalio/" + name + "/web.config");
+            ForgetConfigurations();
         }
 
         public static string Url(string port, string name)
