@@ -23,6 +23,16 @@ namespace BravalioWS.Tests
                 .Select(i => new[] { i.Text, i.SubItems[1].Text, i.ImageIndex.ToString() }).ToArray();
         }
 
+        /// <summary>The console with the listed service selected, after Refresh on Web Services.</summary>
+        ConsoleWindow ShowService(string url)
+        {
+            ConsoleWindow window = Show(LoadSnapIn());
+            Select(window, WebServices);
+            Act(window, "Refresh");
+            Select(window, WebServices + "\\" + url);
+            return window;
+        }
+
         [Fact]
         public void RefreshListsTheServicesWithFolderAndVirtualDirectoryInLogicalOrder()
         {
@@ -51,11 +61,8 @@ namespace BravalioWS.Tests
             CreateService(1, "ApplicatiWS1");
             SetSetting("ApplicatiWS1", "LogErrors", "TRUE");
             SetSetting("ApplicatiWS1", "PSAddress", "ps1");
-            using (ConsoleWindow window = Show(LoadSnapIn()))
+            using (ConsoleWindow window = ShowService(Url("", "ApplicatiWS1")))
             {
-                Select(window, WebServices);
-                Act(window, "Refresh");
-                Select(window, WebServices + "\\" + Url("", "ApplicatiWS1"));
                 Answer(delegate { Act(window, "&Configuration Settings"); }, new Dialogs().On<ConfigurationForm>(delegate(ConfigurationForm f)
                 {
                     Assert.Equal(new[] { "ps1", "80", "" }, new[] { "psAddressValue", "ctxPortValue", "CodeBaseValue" }.Select(n => Find<TextBox>(f, n).Text));
@@ -87,12 +94,8 @@ namespace BravalioWS.Tests
             CreateService(1, "ApplicatiWS1");
             SetSetting("ApplicatiWS1", "CodeBaseUrl", "http://codebase/");
             SetSetting("ApplicatiWS1", "LogInfo", "true");
-            using (ConsoleWindow window = Show(LoadSnapIn()))
+            using (ConsoleWindow window = ShowService(Url("", "ApplicatiWS1")))
             {
-                Select(window, WebServices);
-                Act(window, "Refresh");
-                string service = WebServices + "\\" + Url("", "ApplicatiWS1");
-                Select(window, service);
                 Assert.Equal(new[]
                 {
                     new[] { "Web Site", "Default Web Site", "9" },
@@ -111,7 +114,7 @@ namespace BravalioWS.Tests
                     Find<Button>(f, "updateBtn").PerformClick();
                 }));
                 Select(window, WebServices);
-                Select(window, service);
+                Select(window, WebServices + "\\" + Url("", "ApplicatiWS1"));
 
                 Assert.Equal(new[] { "Server Address", "ps2", "8" }, Rows(window)[1]);
                 Assert.Equal(new[] { "Log Errors", "True", "4" }, Rows(window)[5]);
@@ -122,11 +125,8 @@ namespace BravalioWS.Tests
         public void BrowseHandsExplorerTheServiceUrl()
         {
             CreateService(2, "ApplicatiWS1");
-            using (ConsoleWindow window = Show(LoadSnapIn()))
+            using (ConsoleWindow window = ShowService(Url(":8080", "ApplicatiWS1")))
             {
-                Select(window, WebServices);
-                Act(window, "Refresh");
-                Select(window, WebServices + "\\" + Url(":8080", "ApplicatiWS1"));
                 Act(window, "&Browse");
                 for (int i = 0; i < 100 && !File.Exists(Root + "/explorer.log"); i++)
                     Thread.Sleep(100);
