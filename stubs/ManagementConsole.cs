@@ -209,12 +209,26 @@ namespace Microsoft.ManagementConsole
     /// <summary>
     /// Records each snap-in of the installer's assembly under Software\Microsoft\MMC\SnapIns, keyed by
     /// its GUID, with the names of its SnapInSettings, its type and the assembly's path: what the
-    /// console loads. Mono's installutil gives no Context, so none is read.
+    /// console loads; Uninstall removes that record. Mono's installutil gives no Context, so none is read.
     /// </summary>
     public class SnapInInstaller : Installer
     {
+        // Mono's installutil runs Install for /u too, after OnBeforeUninstall: this notes it.
+        bool uninstalling;
+
+        protected override void OnBeforeUninstall(IDictionary savedState)
+        {
+            uninstalling = true;
+            base.OnBeforeUninstall(savedState);
+        }
+
         public override void Install(IDictionary stateSaver)
         {
+            if (uninstalling)
+            {
+                Uninstall(stateSaver);
+                return;
+            }
             Assembly assembly = GetType().Assembly;
             foreach (Type type in assembly.GetTypes())
             {
@@ -228,6 +242,17 @@ namespace Microsoft.ManagementConsole
                 key.SetValue("Type", type.FullName);
                 key.SetValue("AssemblyPath", assembly.Location);
                 key.Close();
+            }
+        }
+
+        public override void Uninstall(IDictionary savedState)
+        {
+            foreach (Type type in GetType().Assembly.GetTypes())
+            {
+                SnapInSettingsAttribute settings = (SnapInSettingsAttribute)Attribute.GetCustomAttribute(type, typeof(SnapInSettingsAttribute));
+                if (settings == null || !typeof(SnapIn).IsAssignableFrom(type))
+                    continue;
+                Registry.LocalMachine.DeleteSubKeyTree(ConsoleWindow.SnapInsKey + "\\FX:" + settings.Guid, false);
             }
         }
     }

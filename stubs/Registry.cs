@@ -108,6 +108,23 @@ public class RegistryKey
         return CreateSubKey(subkey);
     }
 
+    /// <summary>Removes the key and every key under it.</summary>
+    public void DeleteSubKeyTree(string subkey, bool throwOnMissingSubKey)
+    {
+        string key = Join(path, subkey);
+        SortedDictionary<string, Dictionary<string, string>> keys = Load();
+        if (!Exists(keys, key))
+        {
+            if (throwOnMissingSubKey)
+                throw new ArgumentException("The subkey does not exist: " + key);
+            return;
+        }
+        foreach (string k in new List<string>(keys.Keys))
+            if (k.Equals(key, StringComparison.OrdinalIgnoreCase) || k.StartsWith(key + "\\", StringComparison.OrdinalIgnoreCase))
+                keys.Remove(k);
+        Save(keys);
+    }
+
     /// <summary>Gives null when the value does not exist.</summary>
     public object GetValue(string name)
     {

@@ -25,18 +25,26 @@ namespace BravalioWS.Tests
             // The assembly where it was built (xunit runs a shadow copy); installutil reads an argument
             // that starts with '/' as an option, so the path is relative.
             string assembly = new System.Uri(typeof(BravalioWSSnapIn).Assembly.CodeBase).LocalPath;
-            Process installUtil = Process.Start(new ProcessStartInfo("mono", "/usr/lib/mono/4.5/installutil.exe " + Path.GetFileName(assembly))
+            Assert.Equal(0, InstallUtil(assembly, ""));
+
+            SnapIn[] snapIns = null;
+            Answer(delegate { snapIns = ConsoleWindow.LoadSnapIns(); }, new Dialogs().On<TrialLicense>(ChooseTrial));
+            Assert.IsType<BravalioWSSnapIn>(Assert.Single(snapIns));
+
+            Assert.Equal(0, InstallUtil(assembly, "/u "));
+            Assert.Null(Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\MMC\SnapIns\FX:{1341DAD9-DBB6-40ac-9DB4-3C1EBD21F948}"));
+            Assert.Empty(ConsoleWindow.LoadSnapIns());
+        }
+
+        static int InstallUtil(string assembly, string options)
+        {
+            Process installUtil = Process.Start(new ProcessStartInfo("mono", "/usr/lib/mono/4.5/installutil.exe " + options + Path.GetFileName(assembly))
             {
                 UseShellExecute = false,
                 WorkingDirectory = Path.GetDirectoryName(assembly)
             });
             installUtil.WaitForExit();
-
-            SnapIn[] snapIns = null;
-            Answer(delegate { snapIns = ConsoleWindow.LoadSnapIns(); }, new Dialogs().On<TrialLicense>(ChooseTrial));
-
-            Assert.Equal(0, installUtil.ExitCode);
-            Assert.IsType<BravalioWSSnapIn>(Assert.Single(snapIns));
+            return installUtil.ExitCode;
         }
 
         [Fact]
