@@ -75,10 +75,15 @@ public class RegistryKey
         return string.Join("\\", parts.ToArray());
     }
 
+    static bool IsAtOrUnder(string k, string key)
+    {
+        return k.Equals(key, StringComparison.OrdinalIgnoreCase) || k.StartsWith(key + "\\", StringComparison.OrdinalIgnoreCase);
+    }
+
     static bool Exists(SortedDictionary<string, Dictionary<string, string>> keys, string key)
     {
         foreach (string k in keys.Keys)
-            if (k.Equals(key, StringComparison.OrdinalIgnoreCase) || k.StartsWith(key + "\\", StringComparison.OrdinalIgnoreCase))
+            if (IsAtOrUnder(k, key))
                 return true;
         return false;
     }
@@ -113,15 +118,15 @@ public class RegistryKey
     {
         string key = Join(path, subkey);
         SortedDictionary<string, Dictionary<string, string>> keys = Load();
-        if (!Exists(keys, key))
+        List<string> removed = new List<string>(keys.Keys).FindAll(delegate(string k) { return IsAtOrUnder(k, key); });
+        if (removed.Count == 0)
         {
             if (throwOnMissingSubKey)
                 throw new ArgumentException("The subkey does not exist: " + key);
             return;
         }
-        foreach (string k in new List<string>(keys.Keys))
-            if (k.Equals(key, StringComparison.OrdinalIgnoreCase) || k.StartsWith(key + "\\", StringComparison.OrdinalIgnoreCase))
-                keys.Remove(k);
+        foreach (string k in removed)
+            keys.Remove(k);
         Save(keys);
     }
 
