@@ -215,7 +215,7 @@ namespace MelvoTro
                         DialogResult r = nws.ShowDialog();
                         if (r == DialogResult.OK)
                         {
-                            base.Children.Add(new WebServiceNode(nws.iisPath, ServiceInstaller.iisSite.Index));
+                            base.Children.Add(new WebServiceNode(nws.iisPath, Array.IndexOf(ServiceInstaller.websites, ServiceInstaller.iisSite) + 1));
                             Refresh();
                         }
                         break;
@@ -284,7 +284,7 @@ namespace MelvoTro
                                     // after the first '/' is taken relative to Root.
                                     System.DirectoryServices.DirectoryEntry wspath = rootEntry.Children.Find(str1.Substring(str1.IndexOf("/") + 1), "IIsWebVirtualDir");
 
-                                    list.Add(new WebServiceNode(str1, site.Index));
+                                    list.Add(new WebServiceNode(str1, Array.IndexOf(ServiceInstaller.websites, site) + 1));
                                 }
                                 catch (Exception) { }
                             }

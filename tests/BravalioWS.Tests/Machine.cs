@@ -17,7 +17,8 @@ namespace BravalioWS.Tests
     /// <summary>
     /// A fresh machine for each test: an empty registry but for InstallRoot (the product's setup
     /// records it, pointing at src/InstallRoot), and IIS with site 1 "Default Web Site" on port 80
-    /// and site 2 "Second Site" on port 8080. The snap-in and its dialogs run as in the console.
+    /// and site 3 "Second Site" on port 8080 (IIS keeps a deleted site's number free, so the second
+    /// site is not always number 2). The snap-in and its dialogs run as in the console.
     /// </summary>
     public abstract class Machine
     {
@@ -44,7 +45,7 @@ namespace BravalioWS.Tests
             Registry.LocalMachine.CreateSubKey(@"Software\Bravalio\WebServices\Application\2.0").SetValue("InstallRoot", Repo + "/src/InstallRoot/");
             File.WriteAllText(Root + "/iis/metabase.xml", "<IIsWebService name='W3SVC'>" +
                 "<IIsWebServer name='1' ServerBindings=':80:' ServerComment='Default Web Site'><IIsWebVirtualDir name='Root' Path='" + Home1 + "'/></IIsWebServer>" +
-                "<IIsWebServer name='2' ServerBindings=':8080:' ServerComment='Second Site'><IIsWebVirtualDir name='Root' Path='" + Home2 + "'/></IIsWebServer>" +
+                "<IIsWebServer name='3' ServerBindings=':8080:' ServerComment='Second Site'><IIsWebVirtualDir name='Root' Path='" + Home2 + "'/></IIsWebServer>" +
                 "</IIsWebService>");
         }
 
@@ -79,7 +80,8 @@ namespace BravalioWS.Tests
             Messages.AddRange(dialogs.Messages);
         }
 
-        /// <summary>Creates a web service through ServiceInstaller, as the wizard does.</summary>
+        /// <summary>Creates a web service through ServiceInstaller, as the wizard does, on the site at
+        /// one-based position site.</summary>
         public static void CreateService(int site, string name)
         {
             ServiceInstaller.getIISSites();
