@@ -252,7 +252,7 @@ namespace MelvoTro
                 if (isaWebSite == true)
                 {
                     IISWebSite newSite = new IISWebSite();
-                    newSite.Port = extractPort((string)childDir.Properties["ServerBindings"].Value);
+                    newSite.Port = extractPort((string)childDir.Properties["ServerBindings"][0]);
                     newSite.Name = System.Convert.ToString(childDir.Invoke("Get", new object[] { "ServerComment" }));
                     newSite.Path = childDir.Path;
                     // The entry name is the numeric site id that keys the registry entries.
@@ -271,9 +271,8 @@ namespace MelvoTro
 
         private static int extractPort(string p)
         {
-            // Drops the first and last character, so ":80:" gives 80. Only bindings of the form
-            // ":port:" parse.
-            return int.Parse(p.Substring(1, p.Length - 2));
+            // A binding is "IP:port:host header", so ":80:" and "10.0.0.1:80:www" give 80.
+            return int.Parse(p.Split(':')[1]);
         }
     }
 }

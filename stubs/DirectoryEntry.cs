@@ -1,9 +1,10 @@
 // Stand-in for IIS's metabase as reached through System.DirectoryServices ("IIS://localhost/W3SVC"),
 // which these machines lack. The metabase is an XML file named by the IIS_METABASE_FILE environment
 // variable (default ~/iis/metabase.xml): an element per entry, its tag the schema class, its "name"
-// attribute the entry's name and its other attributes the entry's properties. Where there is no
-// file yet, it starts as an IIS install does, with site 1 "Default Web Site" on port 80 and a home
-// folder "wwwroot" beside the file.
+// attribute the entry's name and its other attributes the entry's properties (several values one
+// per line, as IIS keeps a site's ServerBindings). Where there is no file yet, it starts as an IIS
+// install does, with site 1 "Default Web Site" on port 80 and a home folder "wwwroot" beside the
+// file.
 // IIS also tells System.Web where a site's root is: opening the metabase marks this AppDomain as a
 // hosted ASP.NET application whose root is site 1's home folder, so that Mono's
 // WebConfigurationManager maps virtual paths there (one home folder per process).
@@ -165,7 +166,10 @@ namespace System.DirectoryServices
         }
     }
 
-    /// <summary>A property holds one value here; Insert sets it.</summary>
+    /// <summary>
+    /// Value gives a property's one value, or an array of its values when it has several (one per
+    /// line), as ADSI does; the indexer gives one of them. Insert sets one value.
+    /// </summary>
     public class PropertyValueCollection
     {
         readonly XmlElement element;
@@ -179,7 +183,18 @@ namespace System.DirectoryServices
 
         public object Value
         {
-            get { return element.HasAttribute(name) ? element.GetAttribute(name) : null; }
+            get
+            {
+                if (!element.HasAttribute(name))
+                    return null;
+                string[] values = element.GetAttribute(name).Split('\n');
+                return values.Length == 1 ? (object)values[0] : values;
+            }
+        }
+
+        public object this[int index]
+        {
+            get { return element.GetAttribute(name).Split('\n')[index]; }
         }
 
         public void Insert(int index, object value)

@@ -18,7 +18,8 @@ namespace BravalioWS.Tests
     /// A fresh machine for each test: an empty registry but for InstallRoot (the product's setup
     /// records it, pointing at src/InstallRoot), and IIS with site 1 "Default Web Site" on port 80
     /// and site 3 "Second Site" on port 8080 (IIS keeps a deleted site's number free, so the second
-    /// site is not always number 2). The snap-in and its dialogs run as in the console.
+    /// site is not always number 2). Site 3 has two bindings, the first for one address, the second
+    /// for a host name on port 8081. The snap-in and its dialogs run as in the console.
     /// </summary>
     public abstract class Machine
     {
@@ -45,7 +46,7 @@ namespace BravalioWS.Tests
             Registry.LocalMachine.CreateSubKey(@"Software\Bravalio\WebServices\Application\2.0").SetValue("InstallRoot", Repo + "/src/InstallRoot/");
             File.WriteAllText(Root + "/iis/metabase.xml", "<IIsWebService name='W3SVC'>" +
                 "<IIsWebServer name='1' ServerBindings=':80:' ServerComment='Default Web Site'><IIsWebVirtualDir name='Root' Path='" + Home1 + "'/></IIsWebServer>" +
-                "<IIsWebServer name='3' ServerBindings=':8080:' ServerComment='Second Site'><IIsWebVirtualDir name='Root' Path='" + Home2 + "'/></IIsWebServer>" +
+                "<IIsWebServer name='3' ServerBindings='127.0.0.1:8080:&#10;:8081:intranet' ServerComment='Second Site'><IIsWebVirtualDir name='Root' Path='" + Home2 + "'/></IIsWebServer>" +
                 "</IIsWebService>");
         }
 
