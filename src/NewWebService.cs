@@ -69,7 +69,8 @@ namespace MelvoTro
 
 		/// <summary>
 		/// The panel's values are checked and taken before it is left. Next on the summary creates
-		/// the web service and closes the wizard with OK.
+		/// the web service and closes the wizard with OK; if that fails, the error is shown and the
+		/// wizard stays open.
 		/// </summary>
 		private void nextBtn_Click(object sender, System.EventArgs e)
 		{
@@ -92,7 +93,15 @@ namespace MelvoTro
 			ServiceInstaller.isSecure = isSecure;
 			ServiceInstaller.policyName = policyName;
 			ServiceInstaller.policyFile = policyFile;
-			ServiceInstaller.createWebService();
+			try
+			{
+				ServiceInstaller.createWebService();
+			}
+			catch (Exception ee)
+			{
+				MessageBox.Show("The web service could not be created.\n" + ee.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return;
+			}
 
 			this.DialogResult = DialogResult.OK;
 			this.Close();

@@ -46,7 +46,7 @@ namespace MelvoTro
                 insertSiteKey();
             }
             catch (Exception ee)
-            {  }
+            { throw; }
             
           
         }
@@ -166,7 +166,7 @@ namespace MelvoTro
                 }
                 catch (Exception ee) { }
             }
-            catch (Exception oe) { }
+            catch (Exception oe) { throw; }
         }
 
 
@@ -193,9 +193,11 @@ namespace MelvoTro
             }
             catch (Exception ee)
             {
+                throw;
             }
 
-            // The result is always true, whatever was copied.
+            // A failed copy is thrown to the caller, so the result is true only when everything was
+            // copied.
             return true;
         }
 

@@ -128,6 +128,33 @@ namespace BravalioWS.Tests
             Assert.False(Directory.Exists(Home1 + "/Bravalio"));
         }
 
+        /// <summary>The install root has moved, so the service's files cannot be copied.</summary>
+        [Fact]
+        public void AServiceThatCannotBeCreatedIsShownAndNotRecorded()
+        {
+            DialogResult result = DialogResult.None;
+            using (ConsoleWindow window = ShowLicensedNode())
+            {
+                Registry.LocalMachine.CreateSubKey(@"Software\Bravalio\WebServices\Application\2.0").SetValue("InstallRoot", Root + "/moved/");
+                RunWizard(window, delegate(NewWebService f)
+                {
+                    Next(f);
+                    Next(f);
+                    Next(f);
+                    result = f.DialogResult;
+                    Assert.Equal("New Web Service Summary", Header(f));
+                    f.Close();
+                });
+                Assert.Empty(Tree(window).SelectedNode.Nodes);
+            }
+
+            Assert.StartsWith("New Web Service: The web service could not be created.", Messages.Last());
+            Assert.NotEqual(DialogResult.OK, result);
+            Assert.Null(Registry.LocalMachine.OpenSubKey(SitesKey));
+            Assert.Throws<System.Runtime.InteropServices.COMException>(() => new DirectoryEntry("IIS://localhost/W3SVC/1/Root").Children.Find("Bravalio/ApplicatiWS1", "IIsWebVirtualDir"));
+        }
+
+        /// <summary>The wizard's site is chosen after the serial, so a name on any site counts.</summary>
         [Fact]
         public void TheNextSerialReusesTheNumberOfAServiceWhoseFolderIsGone()
         {
