@@ -38,14 +38,16 @@ namespace MelvoTro
 
         private void updateBtn_Click(object sender, EventArgs e)
         {
-            applySettings();
+            // A failed update is shown, and the form stays open.
+            if (!applySettings())
+                return;
             DialogResult = DialogResult.OK;
             this.Close();
         }
 
         #endregion
 
-        private void applySettings()
+        private bool applySettings()
         {
 
             try
@@ -69,7 +71,12 @@ namespace MelvoTro
 
                 wametrics_webconfig.Save(ConfigurationSaveMode.Modified);
             }
-            catch (Exception ee) { }
+            catch (Exception ee)
+            {
+                MessageBox.Show("The configuration settings could not be updated.\n" + ee.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return false;
+            }
+            return true;
         }
 
         private void ConfigurationForm_Load(object sender, EventArgs e)
@@ -91,7 +98,10 @@ namespace MelvoTro
 				loggErrors.Checked = (Appsettings.Settings["LogErrors"].Value.Equals("true", StringComparison.InvariantCultureIgnoreCase) ? 1 : 0) != 0;
                 logInfo.Checked = (Appsettings.Settings["LogInfo"].Value.Equals("true", StringComparison.InvariantCultureIgnoreCase) ? 1 : 0) != 0;
             }
-            catch (Exception ee) { }
+            catch (Exception ee)
+            {
+                MessageBox.Show("The configuration settings could not be read.\n" + ee.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
     }
 }

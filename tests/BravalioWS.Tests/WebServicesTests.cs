@@ -88,6 +88,35 @@ namespace BravalioWS.Tests
             }
         }
 
+        /// <summary>web.config loses a key while the form is open, so Update fails; the key is
+        /// put back before the view is shown again.</summary>
+        [Fact]
+        public void ConfigurationSettingsShowAFailedUpdateAndKeepTheFormOpen()
+        {
+            CreateService(1, "ApplicatiWS1");
+            string config = Home1 + "/Bravalio/ApplicatiWS1/web.config";
+            string original = File.ReadAllText(config);
+            bool open = false, unchanged = false;
+            using (ConsoleWindow window = ShowService(Url("", "ApplicatiWS1")))
+                Answer(delegate { Act(window, "&Configuration Settings"); }, new Dialogs().On<ConfigurationForm>(delegate(ConfigurationForm f)
+                {
+                    File.WriteAllText(config, original.Replace("key=\"CTXXMLPort\"", "key=\"OldPort\""));
+                    ForgetConfigurations();
+                    string changed = File.ReadAllText(config);
+                    Find<TextBox>(f, "psAddressValue").Text = "ps2";
+                    Find<Button>(f, "updateBtn").PerformClick();
+                    open = f.Visible && f.DialogResult != DialogResult.OK;
+                    unchanged = File.ReadAllText(config) == changed;
+                    File.WriteAllText(config, original);
+                    ForgetConfigurations();
+                    Find<Button>(f, "cancelBtn").PerformClick();
+                }));
+
+            Assert.True(open);
+            Assert.True(unchanged);
+            Assert.StartsWith("Web Service Configuration Settings: The configuration settings could not be updated.", Messages.Last());
+        }
+
         [Fact]
         public void PropertiesShowTheSevenSettingsAndRereadThemWhenShownAgain()
         {
