@@ -151,9 +151,13 @@ namespace MelvoTro
 
             private int generateSerial()
             {
-                // Site indexes are 1-based. Names come from site 1, and their folders are checked
-                // under websites[0].Home.
-                String[] respxmlNames = ServiceInstaller.getSitesFromRegistry(1);
+                // The wizard's site is chosen after the serial, so the serial must be free on every
+                // site: names come from all sites, and a name's folder is looked for under each home.
+                ArrayList allNames = new ArrayList();
+                foreach (IISWebSite site in ServiceInstaller.websites)
+                    if (ServiceInstaller.getSitesFromRegistry(site.Index) != null)
+                        allNames.AddRange(ServiceInstaller.getSitesFromRegistry(site.Index));
+                String[] respxmlNames = (string[])allNames.ToArray(typeof(string));
                 int sNo = 0;
                 int firstSno = 0;
                 Boolean found = false;
@@ -179,14 +183,14 @@ namespace MelvoTro
                         arrayList.Sort(StringLogicalComparer.DefaultZeroesFirst);
                         respxmlNames = (string[])(arrayList.ToArray(typeof(string)));
 
-                        // The first matching name whose folder no longer exists is reused.
+                        // The first matching name whose folder exists on no site is reused.
                         // Otherwise the next serial is the match count plus one, e.g. three
                         // matches with folders present give 4.
                         foreach (String str1 in respxmlNames)
                         {
                             if (r1.IsMatch(str1))
                             {
-                                if (!Directory.Exists(ServiceInstaller.websites[0].Home + str1))
+                                if (!Array.Exists(ServiceInstaller.websites, delegate(IISWebSite site) { return Directory.Exists(site.Home + str1); }))
                                 {
                                     found = true;
                                     firstSno = int.Parse(str1.Substring(str1.LastIndexOf("/") + "ApplicatiWS".Length + 1));

@@ -161,6 +161,7 @@ namespace BravalioWS.Tests
             CreateService(1, "ApplicatiWS1");
             CreateService(1, "ApplicatiWS2");
             CreateService(1, "ApplicatiWS3");
+            CreateService(2, "ApplicatiWS4");
             string[] paths = new string[2];
             using (ConsoleWindow window = ShowLicensedNode())
             {
@@ -170,7 +171,7 @@ namespace BravalioWS.Tests
                 RunWizard(window, delegate(NewWebService f) { paths[1] = f.iisPath; f.Close(); });
             }
 
-            Assert.Equal(new[] { "/Bravalio/ApplicatiWS4", "/Bravalio/ApplicatiWS2" }, paths);
+            Assert.Equal(new[] { "/Bravalio/ApplicatiWS5", "/Bravalio/ApplicatiWS2" }, paths);
         }
     }
 }
