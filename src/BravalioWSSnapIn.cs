@@ -289,6 +289,8 @@ namespace MelvoTro
                                     System.DirectoryServices.DirectoryEntry wspath = rootEntry.Children.Find(str1.Substring(str1.IndexOf("/") + 1), "IIsWebVirtualDir");
 
                                     list.Add(new WebServiceNode(str1, Array.IndexOf(ServiceInstaller.websites, site) + 1));
+                                    wspath.Close();
+                                    rootEntry.Close();
                                 }
                                 catch (Exception) { }
                             }

@@ -59,7 +59,7 @@ namespace MelvoTro
             RegistryKey ws_key = Registry.LocalMachine.CreateSubKey(@"Software\Bravalio\WebServices\Application\2.0\"+iisSite.Index+@"\Sites",RegistryKeyPermissionCheck.ReadWriteSubTree);
 
             // CreateSubKey opens an existing key, so reinstalling the same path adds no duplicate.
-            ws_key.CreateSubKey(iisPath);
+            ws_key.CreateSubKey(iisPath).Close();
 
             ws_key.Close();
         }
@@ -262,10 +262,13 @@ namespace MelvoTro
 
                     System.DirectoryServices.DirectoryEntry webSite = new System.DirectoryServices.DirectoryEntry(newSite.Path + "/Root");
                     newSite.Home = (string)webSite.Properties["Path"].Value;
+                    webSite.Close();
 
                     mySitesList.Add(newSite);
                 }
+                childDir.Close();
             }
+            webInfo.Close();
 
             websites = (IISWebSite[])mySitesList.ToArray(typeof(IISWebSite));
             mySitesList.Clear();
