@@ -155,8 +155,11 @@ namespace MelvoTro
                 // site: names come from all sites, and a name's folder is looked for under each home.
                 ArrayList allNames = new ArrayList();
                 foreach (IISWebSite site in ServiceInstaller.websites)
-                    if (ServiceInstaller.getSitesFromRegistry(site.Index) != null)
-                        allNames.AddRange(ServiceInstaller.getSitesFromRegistry(site.Index));
+                {
+                    String[] siteNames = ServiceInstaller.getSitesFromRegistry(site.Index);
+                    if (siteNames != null)
+                        allNames.AddRange(siteNames);
+                }
                 String[] respxmlNames = (string[])allNames.ToArray(typeof(string));
                 int sNo = 0;
                 int firstSno = 0;
