@@ -35,7 +35,7 @@ namespace MelvoTro
 		/// Checks if the provided fields are correct and that the webservice can be created
 		/// </summary>
 		/// <returns>True if everything is fine, false otherwise</returns>
-		virtual public bool valdaiteFields()
+		virtual public bool validateFields()
 		{
 			// Default implementation, accept values
 			return true;

@@ -74,7 +74,7 @@ namespace MelvoTro
 		/// </summary>
 		private void nextBtn_Click(object sender, System.EventArgs e)
 		{
-			if (!panels[current].valdaiteFields())
+			if (!panels[current].validateFields())
 				return;
 			panels[current].setPanelValues();
 			if (current < panels.Length - 1)

@@ -246,9 +246,9 @@ namespace MelvoTro
 		/// Only advanced security needs a policy name and file, and default security always passes.
 		/// The check tests only for empty text, so a name of spaces passes.
 		/// </summary>
-		override public bool valdaiteFields()
+		override public bool validateFields()
 		{
-			if(this.SecureBtn.Checked == true)
+			if(this.SecureBtn.Checked)
 			{
 				if(this.PolicyFile.Text == null || this.PolicyFile.Text == "" ||
 					this.PolicyName.Text == null || this.PolicyName.Text == "")
