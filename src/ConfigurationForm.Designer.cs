@@ -13,7 +13,7 @@ namespace MelvoTro
         
         private System.Windows.Forms.GroupBox LoggingGroup;
         private System.Windows.Forms.CheckBox logInfo;
-        private System.Windows.Forms.CheckBox loggErrors;
+        private System.Windows.Forms.CheckBox logErrors;
         
         private System.Windows.Forms.Button updateBtn;
         private System.Windows.Forms.Button cancelBtn;
@@ -49,7 +49,7 @@ namespace MelvoTro
             this.CodeBaseValue = new System.Windows.Forms.TextBox();
             this.LoggingGroup = new System.Windows.Forms.GroupBox();
             this.logInfo = new System.Windows.Forms.CheckBox();
-            this.loggErrors = new System.Windows.Forms.CheckBox();
+            this.logErrors = new System.Windows.Forms.CheckBox();
             this.updateBtn = new System.Windows.Forms.Button();
             this.cancelBtn = new System.Windows.Forms.Button();
             this.wholeGroup = new System.Windows.Forms.GroupBox();
@@ -96,7 +96,7 @@ namespace MelvoTro
             // LoggingGroup
             // 
             this.LoggingGroup.Controls.Add(this.logInfo);
-            this.LoggingGroup.Controls.Add(this.loggErrors);
+            this.LoggingGroup.Controls.Add(this.logErrors);
             this.LoggingGroup.Location = new System.Drawing.Point(9, 101);
             this.LoggingGroup.Name = "LoggingGroup";
             this.LoggingGroup.Size = new System.Drawing.Size(248, 100);
@@ -114,15 +114,15 @@ namespace MelvoTro
             this.logInfo.Text = "Log &Information";
             this.logInfo.UseVisualStyleBackColor = true;
             // 
-            // loggErrors
+            // logErrors
             // 
-            this.loggErrors.AutoSize = true;
-            this.loggErrors.Location = new System.Drawing.Point(6, 32);
-            this.loggErrors.Name = "loggErrors";
-            this.loggErrors.Size = new System.Drawing.Size(74, 17);
-            this.loggErrors.TabIndex = 0;
-            this.loggErrors.Text = "Log &Errors";
-            this.loggErrors.UseVisualStyleBackColor = true;
+            this.logErrors.AutoSize = true;
+            this.logErrors.Location = new System.Drawing.Point(6, 32);
+            this.logErrors.Name = "logErrors";
+            this.logErrors.Size = new System.Drawing.Size(74, 17);
+            this.logErrors.TabIndex = 0;
+            this.logErrors.Text = "Log &Errors";
+            this.logErrors.UseVisualStyleBackColor = true;
             // 
             // updateBtn
             // 

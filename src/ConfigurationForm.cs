@@ -17,7 +17,7 @@ namespace MelvoTro
         private int siteIndex = 0;
         #endregion
 
-        #region Form Methodes
+        #region Form Methods
 
         /// <summary>
         /// Path is the service's virtual path. siteIndex is one-based into
@@ -53,23 +53,23 @@ namespace MelvoTro
             try
             {
                 //Open the Web.Config
-                Configuration wametrics_webconfig = WebConfigurationManager.OpenWebConfiguration(Path, ServiceInstaller.websites[siteIndex - 1].Name);
+                Configuration webConfig = WebConfigurationManager.OpenWebConfiguration(Path, ServiceInstaller.websites[siteIndex - 1].Name);
 
-                //Create new Appsettings class from the loaded wameterics_webconfig
-                AppSettingsSection Appsettings = wametrics_webconfig.GetSection("appSettings") as AppSettingsSection;
+                //Get its appSettings section
+                AppSettingsSection appSettings = webConfig.GetSection("appSettings") as AppSettingsSection;
                 // ForceSave makes Save write this section even where Modified mode would otherwise
                 // skip it.
-                Appsettings.SectionInformation.ForceSave = true;
+                appSettings.SectionInformation.ForceSave = true;
 
                 // Each key must already exist in web.config, since the indexer gives null for a
                 // missing key. bool.ToString writes "True" or "False".
-                Appsettings.Settings["LogInfo"].Value = logInfo.Checked.ToString();
-                Appsettings.Settings["LogErrors"].Value = loggErrors.Checked.ToString();
-                Appsettings.Settings["CodeBaseUrl"].Value = CodeBaseValue.Text;
-                Appsettings.Settings["PSAddress"].Value = psAddressValue.Text;
-			    Appsettings.Settings["CTXXMLPort"].Value = ctxPortValue.Text;
+                appSettings.Settings["LogInfo"].Value = logInfo.Checked.ToString();
+                appSettings.Settings["LogErrors"].Value = logErrors.Checked.ToString();
+                appSettings.Settings["CodeBaseUrl"].Value = CodeBaseValue.Text;
+                appSettings.Settings["PSAddress"].Value = psAddressValue.Text;
+			    appSettings.Settings["CTXXMLPort"].Value = ctxPortValue.Text;
 
-                wametrics_webconfig.Save(ConfigurationSaveMode.Modified);
+                webConfig.Save(ConfigurationSaveMode.Modified);
             }
             catch (Exception ee)
             {
@@ -85,18 +85,18 @@ namespace MelvoTro
             try
             {
                 //Open the Web.Config
-                Configuration wametrics_webconfig = WebConfigurationManager.OpenWebConfiguration(Path, ServiceInstaller.websites[siteIndex-1].Name);
+                Configuration webConfig = WebConfigurationManager.OpenWebConfiguration(Path, ServiceInstaller.websites[siteIndex-1].Name);
 
-                //Create new Appsettings class from the loaded wameterics_webconfig
-                AppSettingsSection Appsettings = wametrics_webconfig.GetSection("appSettings") as AppSettingsSection;
+                //Get its appSettings section
+                AppSettingsSection appSettings = webConfig.GetSection("appSettings") as AppSettingsSection;
 
-                psAddressValue.Text = Appsettings.Settings["PSAddress"].Value;
-				ctxPortValue.Text = Appsettings.Settings["CTXXMLPort"].Value;
-                CodeBaseValue.Text = Appsettings.Settings["CodeBaseUrl"].Value;
+                psAddressValue.Text = appSettings.Settings["PSAddress"].Value;
+				ctxPortValue.Text = appSettings.Settings["CTXXMLPort"].Value;
+                CodeBaseValue.Text = appSettings.Settings["CodeBaseUrl"].Value;
 				// A box is ticked only when the stored text equals "true" ignoring case, so the
 				// "True" written on update reads back; any other value unticks it.
-				loggErrors.Checked = (Appsettings.Settings["LogErrors"].Value.Equals("true", StringComparison.InvariantCultureIgnoreCase) ? 1 : 0) != 0;
-                logInfo.Checked = (Appsettings.Settings["LogInfo"].Value.Equals("true", StringComparison.InvariantCultureIgnoreCase) ? 1 : 0) != 0;
+				logErrors.Checked = appSettings.Settings["LogErrors"].Value.Equals("true", StringComparison.InvariantCultureIgnoreCase);
+                logInfo.Checked = appSettings.Settings["LogInfo"].Value.Equals("true", StringComparison.InvariantCultureIgnoreCase);
             }
             catch (Exception ee)
             {

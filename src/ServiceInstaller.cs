@@ -144,25 +144,25 @@ namespace MelvoTro
                   
 
                     //Open the Web.Config
-                    Configuration wametrics_webconfig = WebConfigurationManager.OpenWebConfiguration(iisPath, iisSite.Name);
+                    Configuration webConfig = WebConfigurationManager.OpenWebConfiguration(iisPath, iisSite.Name);
 
-                    //Create new Appsettings class from the loaded wameterics_webconfig
-                    AppSettingsSection Appsettings = wametrics_webconfig.GetSection("appSettings") as AppSettingsSection;
-                    Appsettings.SectionInformation.ForceSave = true;
+                    //Get its appSettings section
+                    AppSettingsSection appSettings = webConfig.GetSection("appSettings") as AppSettingsSection;
+                    appSettings.SectionInformation.ForceSave = true;
 
 
-                    Appsettings.Settings["LogInfo"].Value = logInfo.ToString();
-                    Appsettings.Settings["LogErrors"].Value = logErrors.ToString();
-                    Appsettings.Settings["CodeBaseUrl"].Value = codeBaseUrl;
-                    Appsettings.Settings["PSAddress"].Value = serverAddress;
-					Appsettings.Settings["CTXXMLPort"].Value = ctxPort;
-                    Appsettings.Settings["Secure"].Value = isSecure.ToString();
+                    appSettings.Settings["LogInfo"].Value = logInfo.ToString();
+                    appSettings.Settings["LogErrors"].Value = logErrors.ToString();
+                    appSettings.Settings["CodeBaseUrl"].Value = codeBaseUrl;
+                    appSettings.Settings["PSAddress"].Value = serverAddress;
+					appSettings.Settings["CTXXMLPort"].Value = ctxPort;
+                    appSettings.Settings["Secure"].Value = isSecure.ToString();
                     // When not secure, PolicyName keeps whatever value the copied web.config
                     // holds.
                     if(isSecure)
-                        Appsettings.Settings["PolicyName"].Value = policyName;
+                        appSettings.Settings["PolicyName"].Value = policyName;
 
-                    wametrics_webconfig.Save(ConfigurationSaveMode.Modified);
+                    webConfig.Save(ConfigurationSaveMode.Modified);
                 }
                 catch (Exception ee) { }
             }

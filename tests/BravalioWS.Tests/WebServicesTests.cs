@@ -66,12 +66,12 @@ namespace BravalioWS.Tests
                 Answer(delegate { Act(window, "&Configuration Settings"); }, new Dialogs().On<ConfigurationForm>(delegate(ConfigurationForm f)
                 {
                     Assert.Equal(new[] { "ps1", "80", "" }, new[] { "psAddressValue", "ctxPortValue", "CodeBaseValue" }.Select(n => Find<TextBox>(f, n).Text));
-                    Assert.True(Find<CheckBox>(f, "loggErrors").Checked);
+                    Assert.True(Find<CheckBox>(f, "logErrors").Checked);
                     Assert.False(Find<CheckBox>(f, "logInfo").Checked);
                     Find<TextBox>(f, "psAddressValue").Text = "ps2";
                     Find<TextBox>(f, "ctxPortValue").Text = "8081";
                     Find<TextBox>(f, "CodeBaseValue").Text = "http://codebase/";
-                    Find<CheckBox>(f, "loggErrors").Checked = false;
+                    Find<CheckBox>(f, "logErrors").Checked = false;
                     Find<CheckBox>(f, "logInfo").Checked = true;
                     Find<Button>(f, "updateBtn").PerformClick();
                 }));
@@ -139,7 +139,7 @@ namespace BravalioWS.Tests
                 Answer(delegate { Act(window, "&Configuration Settings"); }, new Dialogs().On<ConfigurationForm>(delegate(ConfigurationForm f)
                 {
                     Find<TextBox>(f, "psAddressValue").Text = "ps2";
-                    Find<CheckBox>(f, "loggErrors").Checked = true;
+                    Find<CheckBox>(f, "logErrors").Checked = true;
                     Find<Button>(f, "updateBtn").PerformClick();
                 }));
                 Select(window, WebServices);
