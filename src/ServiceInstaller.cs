@@ -22,7 +22,6 @@ namespace MelvoTro
        public static IISWebSite iisSite;
        public static string serverAddress;
 	   public static string ctxPort;
-       public static int i;
        public static string codeBaseUrl;
        public static bool logErrors;
         public static bool logInfo;
@@ -56,12 +55,12 @@ namespace MelvoTro
             
             // One subkey per installed virtual path, under the numeric IIS site index.
             // getSitesFromRegistry lists these names.
-            RegistryKey ws_key = Registry.LocalMachine.CreateSubKey(@"Software\Bravalio\WebServices\Application\2.0\"+iisSite.Index+@"\Sites",RegistryKeyPermissionCheck.ReadWriteSubTree);
+            RegistryKey sitesKey = Registry.LocalMachine.CreateSubKey(@"Software\Bravalio\WebServices\Application\2.0\"+iisSite.Index+@"\Sites",RegistryKeyPermissionCheck.ReadWriteSubTree);
 
             // CreateSubKey opens an existing key, so reinstalling the same path adds no duplicate.
-            ws_key.CreateSubKey(iisPath).Close();
+            sitesKey.CreateSubKey(iisPath).Close();
 
-            ws_key.Close();
+            sitesKey.Close();
         }
 
 
@@ -119,9 +118,9 @@ namespace MelvoTro
                         File.Delete(iisSite.Home + iisPath + "/web.config");
                         File.Delete(iisSite.Home + iisPath + "/App_Code/Service.cs");
 
-                        RegistryKey ws_InstalledPath = Registry.LocalMachine.OpenSubKey(@"Software\Bravalio\WebServices\Application\2.0");
-                        string installedPath = (String)ws_InstalledPath.GetValue("InstallRoot");
-                        ws_InstalledPath.Close();
+                        RegistryKey installKey = Registry.LocalMachine.OpenSubKey(@"Software\Bravalio\WebServices\Application\2.0");
+                        string installedPath = (String)installKey.GetValue("InstallRoot");
+                        installKey.Close();
 
                         File.Copy(installedPath + @"Common Files/Advanced Security/web.config", iisSite.Home + iisPath + "/web.config");
                         File.Copy(installedPath + @"Common Files/Advanced Security/Service.cs", iisSite.Home + iisPath + "/App_Code/Service.cs");
@@ -203,14 +202,14 @@ namespace MelvoTro
 
         private static string getPathFromRegistry()
         {
-            RegistryKey ws_InstalledPath = Registry.LocalMachine.OpenSubKey(@"Software\Bravalio\WebServices\Application\2.0");
+            RegistryKey installKey = Registry.LocalMachine.OpenSubKey(@"Software\Bravalio\WebServices\Application\2.0");
             
-            string installedPath = (String)ws_InstalledPath.GetValue("InstallRoot");
+            string installedPath = (String)installKey.GetValue("InstallRoot");
 
             // An InstallRoot of "C:\App\" yields "C:\App\/Web Services".
             installedPath += "/Web Services";
 
-            ws_InstalledPath.Close();
+            installKey.Close();
 
             return installedPath;
         }
@@ -220,16 +219,16 @@ namespace MelvoTro
         {
             // Returns null when the site has no Sites key, otherwise its subkey names, which may
             // be empty.
-            RegistryKey ws_InstalledPath = Registry.LocalMachine.OpenSubKey(@"Software\Bravalio\WebServices\Application\2.0\"+index+@"\Sites");
+            RegistryKey sitesKey = Registry.LocalMachine.OpenSubKey(@"Software\Bravalio\WebServices\Application\2.0\"+index+@"\Sites");
             
-            string[] installedPath = null;
+            string[] siteNames = null;
 
-            if(ws_InstalledPath!=null)
+            if(sitesKey!=null)
             {
-                installedPath = ws_InstalledPath.GetSubKeyNames();
-                ws_InstalledPath.Close();
+                siteNames = sitesKey.GetSubKeyNames();
+                sitesKey.Close();
             }
-            return installedPath;
+            return siteNames;
         }
 
 
@@ -250,8 +249,7 @@ namespace MelvoTro
             System.Collections.ArrayList mySitesList = new System.Collections.ArrayList();
             foreach (System.DirectoryServices.DirectoryEntry childDir in webInfo.Children)
             {
-                bool isaWebSite = string.Compare(childDir.SchemaClassName, "IIsWebServer", true) == 0;
-                if (isaWebSite == true)
+                if (string.Compare(childDir.SchemaClassName, "IIsWebServer", true) == 0)
                 {
                     IISWebSite newSite = new IISWebSite();
                     newSite.Port = extractPort((string)childDir.Properties["ServerBindings"][0]);
