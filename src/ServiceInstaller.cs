@@ -40,14 +40,7 @@ namespace MelvoTro
 
             createVirtualDirectory();
 
-            try
-            {
-                insertSiteKey();
-            }
-            catch (Exception ee)
-            { throw; }
-            
-          
+            insertSiteKey();
         }
 
         private static void insertSiteKey()
@@ -71,128 +64,117 @@ namespace MelvoTro
 
             System.DirectoryServices.DirectoryEntry wsRoot = new System.DirectoryServices.DirectoryEntry(ServiceInstaller.iisSite.Path + "/Root");
 
+            DirectoryEntry vDir = null;
+
             try
             {
-                DirectoryEntry vDir = null;
-
-                try
+                // The name is iisPath after its first "/", so "/Service" gives "Service". An
+                // existing directory of that name is removed so Add below meets no duplicate.
+                // Find throws when none exists.
+                vDir = wsRoot.Children.Find(iisPath.Substring(iisPath.IndexOf("/") + 1), schemaType);
+                if (vDir != null)
                 {
-                    // The name is iisPath after its first "/", so "/Service" gives "Service". An
-                    // existing directory of that name is removed so Add below meets no duplicate.
-                    // Find throws when none exists.
-                    vDir = wsRoot.Children.Find(iisPath.Substring(iisPath.IndexOf("/") + 1), schemaType);
-                    if (vDir != null)
-                    {
-                        vDir.Parent.Children.Remove(vDir);
-                    }
+                    vDir.Parent.Children.Remove(vDir);
                 }
-                catch (Exception oe) { }
-
-                vDir = wsRoot.Children.Add(iisPath.Substring(iisPath.IndexOf("/") + 1), schemaType);
-
-                // The physical path is the site root plus iisPath with slashes turned to
-                // backslashes: "C:\inetpub\wwwroot" + "/Service" gives
-                // "C:\inetpub\wwwroot\Service".
-                vDir.Properties["Path"].Insert(0, wsRoot.Properties["Path"].Value + iisPath.Replace("/","\\"));
-
-                vDir.CommitChanges();
-                wsRoot.CommitChanges();
-
-
-                // schemaType is always IIsWebVirtualDir here. AppCreate with true makes the
-                // directory an in-process application.
-                if (schemaType == "IIsWebVirtualDir") vDir.Invoke("AppCreate", new object[] { true });
-                vDir.CommitChanges();
-                wsRoot.CommitChanges();
-
-                vDir.Close();
-                wsRoot.Close();
-
-                try
-                {
-
-                    // The secure files replace the copied ones. They are deleted first because
-                    // File.Copy without overwrite throws when the target exists.
-                    if (isSecure)
-                    {
-                        File.Delete(iisSite.Home + iisPath + "/web.config");
-                        File.Delete(iisSite.Home + iisPath + "/App_Code/Service.cs");
-
-                        RegistryKey installKey = Registry.LocalMachine.OpenSubKey(@"Software\Bravalio\WebServices\Application\2.0");
-                        string installedPath = (String)installKey.GetValue("InstallRoot");
-                        installKey.Close();
-
-                        File.Copy(installedPath + @"Common Files/Advanced Security/web.config", iisSite.Home + iisPath + "/web.config");
-                        File.Copy(installedPath + @"Common Files/Advanced Security/Service.cs", iisSite.Home + iisPath + "/App_Code/Service.cs");
-
-                        string text = File.ReadAllText(iisSite.Home + iisPath+"/App_Code/Service.cs");
-                        // Every occurrence of "MyPolicy" becomes policyName.
-                        text = text.Replace("MyPolicy",policyName);
-                        File.WriteAllText(iisSite.Home + iisPath + "/App_Code/Service.cs", text);
-
-                        XmlDocument doc = new XmlDocument();
-                        doc.Load(iisSite.Home + iisPath + "/web.config");
-                        // Only the first policy element gets the file name. If it or its fileName
-                        // attribute is absent, this throws and the appSettings below are not
-                        // written.
-                        doc.GetElementsByTagName("policy").Item(0).Attributes.GetNamedItem("fileName").Value = policyFile;
-                        doc.Save(iisSite.Home + iisPath + "/web.config");
-
-                    }
-
-                  
-
-                    //Open the Web.Config
-                    Configuration webConfig = WebConfigurationManager.OpenWebConfiguration(iisPath, iisSite.Name);
-
-                    //Get its appSettings section
-                    AppSettingsSection appSettings = webConfig.GetSection("appSettings") as AppSettingsSection;
-                    appSettings.SectionInformation.ForceSave = true;
-
-
-                    appSettings.Settings["LogInfo"].Value = logInfo.ToString();
-                    appSettings.Settings["LogErrors"].Value = logErrors.ToString();
-                    appSettings.Settings["CodeBaseUrl"].Value = codeBaseUrl;
-                    appSettings.Settings["PSAddress"].Value = serverAddress;
-					appSettings.Settings["CTXXMLPort"].Value = ctxPort;
-                    appSettings.Settings["Secure"].Value = isSecure.ToString();
-                    // When not secure, PolicyName keeps whatever value the copied web.config
-                    // holds.
-                    if(isSecure)
-                        appSettings.Settings["PolicyName"].Value = policyName;
-
-                    webConfig.Save(ConfigurationSaveMode.Modified);
-                }
-                catch (Exception ee) { }
             }
-            catch (Exception oe) { throw; }
+            catch (Exception oe) { }
+
+            vDir = wsRoot.Children.Add(iisPath.Substring(iisPath.IndexOf("/") + 1), schemaType);
+
+            // The physical path is the site root plus iisPath with slashes turned to
+            // backslashes: "C:\inetpub\wwwroot" + "/Service" gives
+            // "C:\inetpub\wwwroot\Service".
+            vDir.Properties["Path"].Insert(0, wsRoot.Properties["Path"].Value + iisPath.Replace("/","\\"));
+
+            vDir.CommitChanges();
+            wsRoot.CommitChanges();
+
+
+            // schemaType is always IIsWebVirtualDir here. AppCreate with true makes the
+            // directory an in-process application.
+            if (schemaType == "IIsWebVirtualDir") vDir.Invoke("AppCreate", new object[] { true });
+            vDir.CommitChanges();
+            wsRoot.CommitChanges();
+
+            vDir.Close();
+            wsRoot.Close();
+
+            try
+            {
+
+                // The secure files replace the copied ones. They are deleted first because
+                // File.Copy without overwrite throws when the target exists.
+                if (isSecure)
+                {
+                    File.Delete(iisSite.Home + iisPath + "/web.config");
+                    File.Delete(iisSite.Home + iisPath + "/App_Code/Service.cs");
+
+                    RegistryKey installKey = Registry.LocalMachine.OpenSubKey(@"Software\Bravalio\WebServices\Application\2.0");
+                    string installedPath = (String)installKey.GetValue("InstallRoot");
+                    installKey.Close();
+
+                    File.Copy(installedPath + @"Common Files/Advanced Security/web.config", iisSite.Home + iisPath + "/web.config");
+                    File.Copy(installedPath + @"Common Files/Advanced Security/Service.cs", iisSite.Home + iisPath + "/App_Code/Service.cs");
+
+                    string text = File.ReadAllText(iisSite.Home + iisPath+"/App_Code/Service.cs");
+                    // Every occurrence of "MyPolicy" becomes policyName.
+                    text = text.Replace("MyPolicy",policyName);
+                    File.WriteAllText(iisSite.Home + iisPath + "/App_Code/Service.cs", text);
+
+                    XmlDocument doc = new XmlDocument();
+                    doc.Load(iisSite.Home + iisPath + "/web.config");
+                    // Only the first policy element gets the file name. If it or its fileName
+                    // attribute is absent, this throws and the appSettings below are not
+                    // written.
+                    doc.GetElementsByTagName("policy").Item(0).Attributes.GetNamedItem("fileName").Value = policyFile;
+                    doc.Save(iisSite.Home + iisPath + "/web.config");
+
+                }
+
+              
+
+                //Open the Web.Config
+                Configuration webConfig = WebConfigurationManager.OpenWebConfiguration(iisPath, iisSite.Name);
+
+                //Get its appSettings section
+                AppSettingsSection appSettings = webConfig.GetSection("appSettings") as AppSettingsSection;
+                appSettings.SectionInformation.ForceSave = true;
+
+
+                appSettings.Settings["LogInfo"].Value = logInfo.ToString();
+                appSettings.Settings["LogErrors"].Value = logErrors.ToString();
+                appSettings.Settings["CodeBaseUrl"].Value = codeBaseUrl;
+                appSettings.Settings["PSAddress"].Value = serverAddress;
+				appSettings.Settings["CTXXMLPort"].Value = ctxPort;
+                appSettings.Settings["Secure"].Value = isSecure.ToString();
+                // When not secure, PolicyName keeps whatever value the copied web.config
+                // holds.
+                if(isSecure)
+                    appSettings.Settings["PolicyName"].Value = policyName;
+
+                webConfig.Save(ConfigurationSaveMode.Modified);
+            }
+            catch (Exception ee) { }
         }
 
 
         private static bool copyFiles(string Dst, string Src)
         {
             // Add all files
-            try
+            // A trailing separator lets entry names be appended directly.
+            if (Dst[Dst.Length - 1] != Path.DirectorySeparatorChar)
+                Dst += Path.DirectorySeparatorChar;
+            if (!Directory.Exists(Dst)) Directory.CreateDirectory(Dst);
+            String[] Files = Directory.GetFileSystemEntries(Src);
+            // Directories recurse, and files overwrite any existing copy.
+            foreach (String Element in Files)
             {
-                // A trailing separator lets entry names be appended directly.
-                if (Dst[Dst.Length - 1] != Path.DirectorySeparatorChar)
-                    Dst += Path.DirectorySeparatorChar;
-                if (!Directory.Exists(Dst)) Directory.CreateDirectory(Dst);
-                String[] Files = Directory.GetFileSystemEntries(Src);
-                // Directories recurse, and files overwrite any existing copy.
-                foreach (String Element in Files)
-                {
-                    // Sub directories
-                    if (Directory.Exists(Element))
-                        copyFiles(Dst + Path.GetFileName(Element), Element);
-                    // Files in directory
-                    else
-                        File.Copy(Element, Dst + Path.GetFileName(Element), true);
-                }
-            }
-            catch (Exception ee)
-            {
-                throw;
+                // Sub directories
+                if (Directory.Exists(Element))
+                    copyFiles(Dst + Path.GetFileName(Element), Element);
+                // Files in directory
+                else
+                    File.Copy(Element, Dst + Path.GetFileName(Element), true);
             }
 
             // A failed copy is thrown to the caller, so the result is true only when everything was
