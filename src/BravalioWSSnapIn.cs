@@ -111,7 +111,7 @@ namespace MelvoTro
             /// Static, so every WebServices node shares one next serial. It is recomputed after
             /// each successful listing and passed to the create dialog.
             /// </summary>
-            private static int i = 0;
+            private static int nextSerial = 0;
             public WebServices(bool recursive) : base(true)
             {
                 base.DisplayName = "Web Services";
@@ -132,14 +132,14 @@ namespace MelvoTro
                     // stays reachable.
                     try
                     {
-                        WebServiceNode[] WS = getWebServices();
-                        if (WS != null)
+                        WebServiceNode[] nodes = getWebServices();
+                        if (nodes != null)
                         {
-                            foreach (WebServiceNode n in WS)
+                            foreach (WebServiceNode n in nodes)
                             {
                                 base.Children.Add(n);
                             }
-                            i = generateSerial();
+                            nextSerial = generateSerial();
 
                         }
                     }
@@ -160,54 +160,54 @@ namespace MelvoTro
                     if (siteNames != null)
                         allNames.AddRange(siteNames);
                 }
-                String[] respxmlNames = (string[])allNames.ToArray(typeof(string));
-                int sNo = 0;
-                int firstSno = 0;
+                String[] registeredNames = (string[])allNames.ToArray(typeof(string));
+                int matchCount = 0;
+                int freeSerial = 0;
                 Boolean found = false;
 
                 try
                 {
                     // With no end anchor, any name whose text continues after the digits also
                     // matches.
-                    System.Text.RegularExpressions.Regex r1 = new System.Text.RegularExpressions.Regex("^/Bravalio/ApplicatiWS[1-9]+");
+                    System.Text.RegularExpressions.Regex serialName = new System.Text.RegularExpressions.Regex("^/Bravalio/ApplicatiWS[1-9]+");
 
-                    if ((respxmlNames != null) && (respxmlNames.Length > 0))
+                    if ((registeredNames != null) && (registeredNames.Length > 0))
                     {
 
                         ArrayList arrayList = new ArrayList();
 
-                        foreach (string str3 in respxmlNames)
+                        foreach (string name in registeredNames)
                         {
-                            arrayList.Add(str3);
+                            arrayList.Add(name);
                         }
 
                         // The logical sort orders numbered names by value, so WS2 comes before
                         // WS10 and the gap search below walks them in numeric order.
                         arrayList.Sort(StringLogicalComparer.DefaultZeroesFirst);
-                        respxmlNames = (string[])(arrayList.ToArray(typeof(string)));
+                        registeredNames = (string[])(arrayList.ToArray(typeof(string)));
 
                         // The first matching name whose folder exists on no site is reused.
                         // Otherwise the next serial is the match count plus one, e.g. three
                         // matches with folders present give 4.
-                        foreach (String str1 in respxmlNames)
+                        foreach (String name in registeredNames)
                         {
-                            if (r1.IsMatch(str1))
+                            if (serialName.IsMatch(name))
                             {
-                                if (!Array.Exists(ServiceInstaller.websites, delegate(IISWebSite site) { return Directory.Exists(site.Home + str1); }))
+                                if (!Array.Exists(ServiceInstaller.websites, delegate(IISWebSite site) { return Directory.Exists(site.Home + name); }))
                                 {
                                     found = true;
-                                    firstSno = int.Parse(str1.Substring(str1.LastIndexOf("/") + "ApplicatiWS".Length + 1));
+                                    freeSerial = int.Parse(name.Substring(name.LastIndexOf("/") + "ApplicatiWS".Length + 1));
                                     break;
                                 }
 
-                                sNo++;
+                                matchCount++;
                             }
                         }
                     }
                 }
                 catch (Exception) { }
-                if (found) return firstSno;
-                return (sNo + 1);
+                if (found) return freeSerial;
+                return (matchCount + 1);
 
             }
 
@@ -218,7 +218,7 @@ namespace MelvoTro
                 switch ((string)action.Tag)
                 {
                     case "create":
-                        NewWebService nws = new NewWebService(i);
+                        NewWebService nws = new NewWebService(nextSerial);
                         DialogResult r = nws.ShowDialog();
                         if (r == DialogResult.OK)
                         {
@@ -244,42 +244,41 @@ namespace MelvoTro
                 // this, every refresh would duplicate the nodes.
                 base.Children.Clear();
 
-                WebServiceNode[] WS = getWebServices();
-                if (WS != null)
+                WebServiceNode[] nodes = getWebServices();
+                if (nodes != null)
                 {
-                    foreach (WebServiceNode n in WS)
+                    foreach (WebServiceNode n in nodes)
                     {
                         base.Children.Add(n);
                     }
 
-                    i = generateSerial();
+                    nextSerial = generateSerial();
                 }
             }
 
             private WebServiceNode[] getWebServices()
             {
-                WebServiceNode[] result = null;
                 ArrayList list = new ArrayList();
                 // This must run first. It fills ServiceInstaller.websites, which the loop below
                 // and every siteIndex lookup read.
                 ServiceInstaller.getIISSites();
                 foreach (IISWebSite site in ServiceInstaller.websites)
                 {
-                    String[] respXmlNames = ServiceInstaller.getSitesFromRegistry(site.Index);
+                    String[] registeredNames = ServiceInstaller.getSitesFromRegistry(site.Index);
                     ArrayList arrayList = new ArrayList();
-                    if ((respXmlNames != null) && (respXmlNames.Length > 0))
+                    if ((registeredNames != null) && (registeredNames.Length > 0))
                     {
-                        foreach (string str3 in respXmlNames)
+                        foreach (string name in registeredNames)
                         {
-                            arrayList.Add(str3);
+                            arrayList.Add(name);
                         }
 
                         arrayList.Sort(StringLogicalComparer.DefaultZeroesFirst);
-                        respXmlNames = (string[])(arrayList.ToArray(typeof(string)));
+                        registeredNames = (string[])(arrayList.ToArray(typeof(string)));
 
-                        foreach (String str1 in respXmlNames)
+                        foreach (String name in registeredNames)
                         {
-                            String path = site.Home + str1;
+                            String path = site.Home + name;
                             // A registered name is listed only if its folder exists on disk.
                             if (Directory.Exists(path))
                             {
@@ -289,9 +288,9 @@ namespace MelvoTro
                                     // Find throws when no virtual directory matches, so the add
                                     // below is skipped for names registered without one. The path
                                     // after the first '/' is taken relative to Root.
-                                    System.DirectoryServices.DirectoryEntry wspath = rootEntry.Children.Find(str1.Substring(str1.IndexOf("/") + 1), "IIsWebVirtualDir");
+                                    System.DirectoryServices.DirectoryEntry wspath = rootEntry.Children.Find(name.Substring(name.IndexOf("/") + 1), "IIsWebVirtualDir");
 
-                                    list.Add(new WebServiceNode(str1, Array.IndexOf(ServiceInstaller.websites, site) + 1));
+                                    list.Add(new WebServiceNode(name, Array.IndexOf(ServiceInstaller.websites, site) + 1));
                                     wspath.Close();
                                     rootEntry.Close();
                                 }
@@ -301,8 +300,7 @@ namespace MelvoTro
                     }
                 }
                 // This gives an empty array, not null, when nothing matches.
-                result = (WebServiceNode[])(list.ToArray(typeof(WebServiceNode)));
-                return result;
+                return (WebServiceNode[])(list.ToArray(typeof(WebServiceNode)));
             }
         }
 
